@@ -41,7 +41,7 @@ namespace Play_Renvitec
             // Replacing MainPage discards this page's navigation stack, so Back cannot return to
             // the profile.
             Application.Current.MainPage = new NavigationPage(new LoginPage());
-            await DisplayAlert("Logged Out", "You have been logged out.", "OK");
+            await Application.Current.MainPage.DisplayAlert("Logged Out", "You have been logged out.", "OK");
         }
        
 

@@ -2,7 +2,6 @@
 // for MAUI's Controls layer and no more: a main loop and dispatcher, the app data folder, named font
 // sizes, a window whose pages get a small handler, and alerts. It starts the app as the host would,
 // shows the window's page as text and carries out typed actions on it.
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
@@ -158,8 +157,6 @@ public class Phone
     {
         loop.RunUntilIdle();
         Page page = ShownPage;
-        loop.RunUntilIdle();
-        page = ShownPage;
         output.WriteLine($"== {page.GetType().Name}" + (window.Page is Shell shell ? " (flyout: " + string.Join(", ", shell.Items.Select(i => i.Title)) + ")" : ""));
         output.WriteLine(string.Join(Environment.NewLine, Elements(page).Select(Describe).Where(d => d != null)));
         int number = 1;
@@ -178,7 +175,7 @@ public class Phone
             DatePicker picker => $"date {picker.StyleId}: {picker.Date:yyyy-MM-dd}",
             Button button => $"button [{button.Text}]",
             ImageButton image => $"button [{ImageName(image.Source)}]",
-            Image image => $"image {image.StyleId} {ImageName(image.Source)}".Replace("  ", " "),
+            Image image => "image " + ImageName(image.Source) + (image.StyleId == null ? "" : $" ({image.StyleId})"),
             _ => null
         };
     }

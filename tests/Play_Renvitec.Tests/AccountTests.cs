@@ -36,7 +36,7 @@ namespace Play_Renvitec.Tests
             Assert.Contains("alert: Error: Username is taken", screen.Register("bea", "other"));
             Assert.Contains("alert: Error: Wrong username or password", screen.Do("press Login"));
             Assert.IsType<LoginPage>(screen.Phone.ShownPage);
-            // Neither refusal stored anything: cid is still free.
+            // The empty-field refusal stored nothing, so cid is still free.
             screen.Register("cid", "pw1");
             Assert.IsType<MainPage>(screen.Phone.ShownPage);
         }

@@ -40,15 +40,20 @@ namespace Play_Renvitec
             }
         }
 
-        private void OnCreateGame(object sender, EventArgs e)
+        private async void OnCreateGame(object sender, EventArgs e)
         {
+            if (!int.TryParse(playersentry.Text, out int players))
+            {
+                await DisplayAlert("Error", "Enter the number of players", "OK");
+                return;
+            }
             Games game = new Games
             {
                 user = AuthenticationService.UserId.Value,
                 game_name = name,
                 sport_id = id,
                 place = placeentry.Text,
-                players_required = Convert.ToInt32(playersentry.Text),
+                players_required = players,
                 game_date = dateentry.Date,
                 game_time = timeentry.Text,
                 description = desentry.Text,
@@ -83,8 +88,13 @@ namespace Play_Renvitec
             Games item = (Games)button.BindingContext;
 
             // players_required counts places still open, so joining is refused at 0; with 3 open,
-            // a join leaves 2 and shows "Need 2 player(s)".
-            if (item.players_required > 0)
+            // a join leaves 2 and shows "Need 2 player(s)". A user already in joined_users, the
+            // creator too, can't join again.
+            if (item.joined_users.Split(',').Contains(Convert.ToString(AuthenticationService.UserId.Value)))
+            {
+                await DisplayAlert("Sorry", "You have already joined this game", "OK");
+            }
+            else if (item.players_required > 0)
             {
                 item.players_required -= 1;
                 // joined_users holds user ids separated by commas; the creator's id is the first

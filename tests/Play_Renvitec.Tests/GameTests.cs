@@ -40,6 +40,8 @@ namespace Play_Renvitec.Tests
             Assert.Equal(new DateTime(2026, 12, 20), game.game_date);
             Assert.Contains("row 1: label: Place: gus-court | label: Time: 18:00 | label: Need 3 player(s) | label: Date: 20/12/2026 | label: friendly", screen.Printed);
             Assert.Contains("entry placeentry: " + Environment.NewLine, screen.Printed);
+            Assert.Contains("alert: Error: Enter the number of players", screen.Do("press Create"));
+            Assert.Single(App.GamesRep.GetAllGames(4));
         }
 
         [Fact]
@@ -51,6 +53,7 @@ namespace Play_Renvitec.Tests
             screen.Register("ian");
 
             Assert.Contains("Need 1 player(s)", screen.Do("press right.png 5", "press + 1"));
+            Assert.Contains("alert: Sorry: You have already joined this game", screen.Do("press + 1"));
             Assert.Equal(creator + "," + AuthenticationService.UserId, Assert.Single(App.GamesRep.GetAllGames(5)).joined_users);
         }
 

@@ -68,12 +68,11 @@ namespace Play_Renvitec
         {
             var button = (Button)sender;
             Games item = (Games)button.BindingContext;
-            int ID = item.game_id;
             // Only the user who created the game may delete it; anyone else gets an alert and
             // nothing is removed.
             if (item.user == AuthenticationService.UserId.Value)
             {
-                App.GamesRep.Delete(ID);
+                App.GamesRep.Delete(item.game_id);
                 gamesList.ItemsSource = App.GamesRep.GetAllGames(id);
             }
             else

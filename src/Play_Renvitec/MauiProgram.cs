@@ -20,8 +20,7 @@ public static class MauiProgram
             });
 
         // App-private storage, so game.db lives per install.
-        string dbPath = FileSystem.AppDataDirectory;
-        dbPath = Path.Combine(dbPath, "game.db");
+        string dbPath = Path.Combine(FileSystem.AppDataDirectory, "game.db");
 
         // The factory passes dbPath as the extra constructor argument, with any other GamesRep
         // dependencies resolved from the container.
